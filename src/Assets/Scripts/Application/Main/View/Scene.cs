@@ -957,7 +957,7 @@ namespace Game.Main.View
                 if (modelLoaderDic.ContainsKey(itemData.model))
                 {
                     ItemArchiveData archiveData = BaseItem.CreateBasicData(itemData, layer, pos.x, pos.y);
-                    return InitItem(archiveData);
+                    return InitItem(archiveData, false);
                 }
                 else
                 {
@@ -1429,6 +1429,34 @@ namespace Game.Main.View
             else if (itemData.scriptType == (int)ItemType.Dish)      //餐盘
             {
                 item = itemTrans.gameObject.AddComponent<DishItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.Elevator)      //电梯
+            {
+                item = itemTrans.gameObject.AddComponent<ElevatorItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.EstateCar)      //游览车
+            {
+                item = itemTrans.gameObject.AddComponent<EstateCarItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.CableCar)      //索道
+            {
+                item = itemTrans.gameObject.AddComponent<CableCarItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.PaintBrush)      //画笔
+            {
+                item = itemTrans.gameObject.AddComponent<BrushItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.PaintBoard)      //画板
+            {
+                item = itemTrans.gameObject.AddComponent<PaintBoardItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.Sun)      //太阳
+            {
+                item = sun = itemTrans.gameObject.AddComponent<SunItem>();
+            }
+            else if (itemData.scriptType == (int)ItemType.Star)      //星星
+            {
+                item = star = itemTrans.gameObject.AddComponent<StarItem>();
             }
             else
             {
