@@ -1,9 +1,12 @@
 using BasicScript;
 using Game.Component;
 using Game.Main.Controller;
+using Game.Main.Model;
 using Game.Main.View;
+using Game.Manager;
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -27,8 +30,13 @@ namespace Tests
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
             }
             Host.Reset(Path.Combine(root, "src", "Assets"), saveDir, 1280, 720, isPhone);
+            // a start is a new process: every singleton is made again
+            foreach (Type type in new[] { typeof(Scene), typeof(SceneModel), typeof(AudioManager), typeof(CameraManager), typeof(UIManager),
+                typeof(DepthManager), typeof(AssetBundleManager), typeof(LightManager), typeof(GamePoolManager), typeof(SaveManager) })
+            {
+                typeof(Singleton<>).MakeGenericType(type).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
             scene = Singleton<Scene>.Instance;
-            scene.ClearScene();
             GameObject cameraObj = new GameObject("Main Camera");
             cameraObj.AddComponent<Camera>().orthographicSize = 5;
             cameraObj.transform.position = new Vector3(0, 0, -10);

@@ -13,7 +13,10 @@ namespace Tests
     // One test a job of the game, played through the start and the host's input.
     public class JobTests : GameTest
     {
-        private UIManager ui = Singleton<UIManager>.Instance;
+        private UIManager ui
+        {
+            get { return Singleton<UIManager>.Instance; }
+        }
 
         [Fact]
         public void StartBuildsMapOne()
@@ -305,7 +308,7 @@ namespace Tests
             Assert.True(stars.activeSelf);
             Host.Send("OnApplicationPause", true);
             Start();
-            Assert.Equal(0.3, light.sceneLight, 3);
+            Assert.Equal(0.3, Singleton<LightManager>.Instance.sceneLight, 3);
             Assert.True(Item("star").transform.Find("Stars").gameObject.activeSelf);
         }
 
