@@ -129,6 +129,10 @@ namespace Tests
             Frames(40);
             Tap(S(7.89f, 4.5f));
             Assert.True(ui.IsViewOpen(SceneController.PURCHASE_VIEW));
+            // the open view takes the touches
+            Vector3 cupPos = Item("cup").transform.position;
+            Drag(S(-6.8f, -1.25f), S(-3, -2.5f));
+            Assert.Equal(cupPos, Item("cup").transform.position);
             controller.OnBuyClick();
             Assert.False(ui.IsViewOpen(SceneController.PURCHASE_VIEW));
             Assert.False(Singleton<SaveManager>.Instance.IsUnlock);
