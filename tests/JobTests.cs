@@ -151,6 +151,9 @@ namespace Tests
             Press(false, from + new Vector3(200, 0, 0));
             Assert.Equal(seatPos, seat.transform.position);
             Assert.Equal(-200 / 72f, CamX, 2);
+            ChangeMap(1);
+            Assert.False(ui.IsViewOpen(SceneController.LOCK_MASK));
+            Assert.False(ui.IsViewOpen(SceneController.PURCHASE_VIEW));
         }
 
         [Fact]

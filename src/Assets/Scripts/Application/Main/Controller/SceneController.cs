@@ -46,18 +46,18 @@ namespace Game.Main.Controller
             scene.CanTouch(true);
         }
 
-        //锁定的地图显示遮罩，并打开购买界面
+        //锁定的地图显示遮罩，购买界面随遮罩打开和关闭
         public void SetLockMaskActive(bool isActive)
         {
             if (isActive)
             {
                 uiManager.OpenView(LOCK_MASK);
-                OCPurchaseView(true, false);
             }
             else
             {
                 uiManager.CloseView(LOCK_MASK);
             }
+            OCPurchaseView(isActive, false);
         }
 
         //打开或关闭购买界面，isReleaseTouch：释放界面下的触摸
