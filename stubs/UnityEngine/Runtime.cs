@@ -26,7 +26,6 @@ namespace UnityEngine
         {
             get { return 1 / 60f; }
         }
-        public static float time { get; internal set; }
     }
 
     public static class Debug
