@@ -1,7 +1,9 @@
 // The host's part: plays Unity's role for the game on a console: the startup scene, the frames,
 // the input from a script and the screen as text. Usage: Example [--phone] [--save DIR] [SCRIPT]
 using BasicScript;
+using Game.Component;
 using Game.Main.Controller;
+using Game.Main.Model;
 using Game.Manager;
 using System;
 using System.Collections.Generic;
@@ -59,8 +61,15 @@ while ((line = input.ReadLine()) != null && line.Trim() != "quit")
             }
             break;
         case "map":
-            controller.ChangeMap((int)numbers[0]);
-            WaitForMap();
+            if (Singleton<SceneModel>.Instance.GetMapData((int)numbers[0]) != null)
+            {
+                controller.ChangeMap((int)numbers[0]);
+                WaitForMap();
+            }
+            else
+            {
+                Console.WriteLine("no map " + (int)numbers[0]);
+            }
             break;
         case "buy":
             if (ui.IsViewOpen(SceneController.PURCHASE_VIEW))
@@ -143,7 +152,9 @@ void DumpTree(Transform trans, string indent)
 {
     if (trans.gameObject.activeSelf)
     {
-        Console.WriteLine(indent + trans.name + " " + trans.position);
+        PaintBoardItem board = trans.GetComponent<PaintBoardItem>();
+        string paint = board != null ? $" paint ({board.paintColor.r}, {board.paintColor.g}, {board.paintColor.b})" : "";
+        Console.WriteLine(indent + trans.name + " " + trans.position + paint);
         for (int i = 0; i < trans.childCount; i++)
         {
             DumpTree(trans.GetChild(i), indent + "  ");

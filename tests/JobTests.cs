@@ -280,14 +280,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ChangeBrushLiftsTheChosenBrush()
+        public void ATapOnABrushLiftsItAndPaintsTheBoard()
         {
             Start();
-            scene.ChangeBrush("brush_blue");
+            Tap(S(5, -2.3f));
             Assert.Equal(1, Item("brush_blue").transform.Find("Body").localPosition.y, 3);
             Assert.Equal(0.5, Item("brush_red").transform.Find("Body").localPosition.y, 3);
             Assert.Equal(255, ((PaintBoardItem)Item("board")).paintColor.b);
-            scene.ChangeBrush("brush_red");
+            Tap(S(4, -2.3f));
             Assert.Equal(0.5, Item("brush_blue").transform.Find("Body").localPosition.y, 3);
             Assert.Equal(1, Item("brush_red").transform.Find("Body").localPosition.y, 3);
             Assert.Equal(255, ((PaintBoardItem)Item("board")).paintColor.r);
@@ -301,22 +301,30 @@ namespace Tests
             LightManager light = Singleton<LightManager>.Instance;
             GameObject stars = Item("star").transform.Find("Stars").gameObject;
             scene.ChangeSunLight(0.5f);
-            scene.OpenLamp(7, 0.2f);
-            Assert.Equal(0.3 + 0.6 * 0.5 + 0.2, light.sceneLight, 3);
-            scene.CloseLamp(7);
-            Assert.Equal(0.6, light.sceneLight, 3);
+            Assert.Equal(0.3 + 0.6 * 0.5, light.sceneLight, 3);
             scene.ChangeSunState(false);
             Assert.True(stars.activeSelf);
             scene.ChangeSunLight(1);
             Assert.False(stars.activeSelf);
-            // a tap on the sun brings the moon and the stars, and a later start keeps them
+            // a tap on the sun brings the moon and the stars; a tap on the lamp lights it and makes it lamp_on
             Tap(S(4, 3.5f));
             Assert.Equal(0.3, light.sceneLight, 3);
             Assert.True(stars.activeSelf);
+            Drag(S(0, 3.3f), S(0, 3.3f) - new Vector3(300, 0, 0));
+            Frames(30);
+            Tap(S(10, -2));
+            Assert.Equal(0.3 + 0.3, light.sceneLight, 3);
+            Assert.Null(Item("lamp"));
+            // a later start keeps the moon, the stars and the lamp's light
             Host.Send("OnApplicationPause", true);
             Start();
-            Assert.Equal(0.3, Singleton<LightManager>.Instance.sceneLight, 3);
+            light = Singleton<LightManager>.Instance;
+            Assert.Equal(0.3 + 0.3, light.sceneLight, 3);
             Assert.True(Item("star").transform.Find("Stars").gameObject.activeSelf);
+            // a second tap puts the light and the lamp back
+            Tap(S(10, -2));
+            Assert.Equal(0.3, light.sceneLight, 3);
+            Assert.NotNull(Item("lamp"));
         }
 
         [Fact]

@@ -1,3 +1,6 @@
+using BasicScript;
+using Game.Main.Event;
+using Game.Main.View;
 using UnityEngine;
 
 namespace Game.Component
@@ -30,6 +33,11 @@ namespace Game.Component
                 body.localPosition = new Vector3(body.localPosition.x, body.localPosition.y + y, body.localPosition.z);
                 state = newState;
             }
+        }
+
+        public override void TouchUpOnSameItem(TouchEventData touchEvtData)
+        {
+            Singleton<Scene>.Instance.ChangeBrush(itemData.id);
         }
     }
 }
