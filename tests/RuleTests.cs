@@ -91,6 +91,11 @@ namespace Tests
                 BaseItem cup = Item("cup");
                 Frames(1, Enumerable.Range(0, 12).Select(id => Finger(id, TouchPhase.Began, S(-6.8f, -1.25f))).ToArray());
                 Assert.True(cup.CanTouch());
+                // a create list that names an item the config lacks: the map still loads
+                Item("toybox").itemData.createIds = new[] { "ball", "no_such_item" };
+                ChangeMap(1);
+                Assert.Contains("no_such_item", log.ToString());
+                Assert.NotNull(Item("toybox"));
             }
             finally
             {

@@ -579,6 +579,7 @@ namespace Game.Main.View
                 if (data == null)
                 {
                     Trace.LogError("物件ID为" + id + "的物件不存在");
+                    return;
                 }
             }
 
