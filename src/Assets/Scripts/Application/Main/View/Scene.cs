@@ -207,17 +207,17 @@ namespace Game.Main.View
             isCableCarExist = false;
             for (int i = 0; i < model.itemArchiveData.Count; i++)
             {
-                if (!isElevatorExist && model.itemArchiveData[i].itemData.scriptType == 73)
+                if (!isElevatorExist && model.itemArchiveData[i].itemData.scriptType == (int)ItemType.Elevator)
                 {
                     //电梯妖怪
                     isElevatorExist = true;
                 }
-                else if (!isEstateCarExist && model.itemArchiveData[i].itemData.scriptType == 153)
+                else if (!isEstateCarExist && model.itemArchiveData[i].itemData.scriptType == (int)ItemType.EstateCar)
                 {
                     //游览车妖怪
                     isEstateCarExist = true;
                 }
-                else if (!isCableCarExist && model.itemArchiveData[i].itemData.scriptType == 185)
+                else if (!isCableCarExist && model.itemArchiveData[i].itemData.scriptType == (int)ItemType.CableCar)
                 {
                     //索道妖怪
                     isCableCarExist = true;
@@ -1506,7 +1506,7 @@ namespace Game.Main.View
             if (item.archiveData.layer == 1)      //远景层
             {
                 item.transform.SetParent(map.distLayerItem);
-                if (item.itemData.scriptType == 5)
+                if (item.itemData.scriptType == (int)ItemType.Sun)
                 {
                     depthManager.AddToDistLayer(item.depthSystem, DepthType.Front);
                 }
