@@ -177,8 +177,8 @@ namespace Game.Main.View
 
                 for (int i = 0; i < model.itemArchiveData.Count; i++)
                 {
-                    var j = model.itemArchiveData[i];
-                    AddModelLoader(j.itemData, j);
+                    var data = model.itemArchiveData[i];
+                    AddModelLoader(data.itemData, data);
                 }
             }
             else  //不存在则初始化物件
@@ -2164,9 +2164,9 @@ namespace Game.Main.View
             ReleaseClrStorageBoxTouch(touch.fingerId);
         }
 
-        private void ReleaseClrStorageBoxTouch(int figureId)
+        private void ReleaseClrStorageBoxTouch(int fingerId)
         {
-            if (clrStorageBoxTouchId == figureId)
+            if (clrStorageBoxTouchId == fingerId)
             {
                 clrStorageBoxTouchId = -1;
                 targetSBY = storageBox.CalBoxStaticY(targetSBY);
